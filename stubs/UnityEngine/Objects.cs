@@ -1,4 +1,4 @@
-// Stand-in for Unity: objects, components, lifecycle messages and frames.
+// Stand-in for Unity: values, objects, components, lifecycle messages and frames.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,6 +6,32 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    public record struct Vector3(float x, float y, float z)
+    {
+        public static Vector3 zero => new Vector3(0, 0, 0);
+        public static Vector3 one => new Vector3(1, 1, 1);
+    }
+
+    public record struct Quaternion(float x, float y, float z, float w)
+    {
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+    }
+
+    public record struct Color32(byte r, byte g, byte b, byte a);
+
+    public record struct Color(float r, float g, float b, float a)
+    {
+        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+
+        private static byte ToByte(float value) => (byte)Math.Round(value * 255);
+    }
+
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Color32 color;
+    }
+
     public class Object
     {
         public string name;
@@ -17,12 +43,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             obj._destroyed = true;
-            if (obj is Component component)
-            {
-                component.gameObject.Components.Remove(component);
-                Component.All.Remove(component);
-                component.Send("OnDestroy");
-            }
+            (obj as Component)?.Send("OnDestroy");
         }
     }
 
@@ -42,7 +63,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
     public class RequireComponent : Attribute
     {
         public RequireComponent(Type type)
@@ -52,7 +72,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        internal readonly List<Component> Components = new List<Component>();
+        internal readonly List<Component> Components = new();
 
         public GameObject(string name)
         {
@@ -91,23 +111,20 @@ namespace UnityEngine
 
         public T GetComponent<T>() => Components.OfType<T>().FirstOrDefault();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            Tree(includeInactive).SelectMany(g => g.Components.OfType<T>()).ToArray();
-
-        private IEnumerable<GameObject> Tree(bool includeInactive) => includeInactive || activeInHierarchy
-            ? transform.Children.SelectMany(t => t.gameObject.Tree(includeInactive)).Prepend(this)
-            : Enumerable.Empty<GameObject>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => includeInactive || activeInHierarchy
+            ? Components.OfType<T>().Concat(transform.Children.SelectMany(t => t.gameObject.GetComponentsInChildren<T>(includeInactive))).ToArray()
+            : Array.Empty<T>();
     }
 
     public class Component : Object
     {
-        internal static readonly List<Component> All = new List<Component>();
+        internal static readonly List<Component> All = new();
 
         private bool _awoken;
 
-        private bool _on;
+        internal bool IsOn { get; private set; }
 
         public GameObject gameObject { get; internal set; }
 
@@ -115,7 +132,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
         internal void Refresh()
         {
@@ -125,24 +142,15 @@ namespace UnityEngine
                 Send("Awake");
             }
 
-            var on = gameObject.activeInHierarchy && (this is not Behaviour behaviour || behaviour.enabled);
-            if (on != _on)
+            var isOn = gameObject.activeInHierarchy && (this is not Behaviour behaviour || behaviour.enabled);
+            if (isOn != IsOn)
             {
-                _on = on;
-                Send(on ? "OnEnable" : "OnDisable");
+                IsOn = isOn;
+                Send(isOn ? "OnEnable" : "OnDisable");
             }
         }
 
-        internal void Send(string message) =>
-            GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(this, null);
-
-        internal static void RunFrame()
-        {
-            foreach (var component in All.ToList().Where(c => c._on))
-            {
-                component.Send("Update");
-            }
-        }
+        internal void Send(string message) => GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(this, null);
     }
 
     public class Behaviour : Component
@@ -166,7 +174,7 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        internal readonly List<Transform> Children = new List<Transform>();
+        internal readonly List<Transform> Children = new();
 
         private Transform _parent;
 
@@ -191,7 +199,6 @@ namespace UnityEngine
             _parent?.Children.Remove(this);
             _parent = parent;
             parent?.Children.Add(this);
-            gameObject.Refresh();
         }
     }
 
@@ -199,17 +206,18 @@ namespace UnityEngine
     {
         public static void Run()
         {
-            Component.RunFrame();
-            foreach (var graphic in Component.All.OfType<UI.Graphic>().Where(g => g.gameObject.activeInHierarchy).ToList())
+            foreach (var component in Component.All.ToList().Where(c => c.IsOn))
             {
-                graphic.Rebuild();
+                component.Send("Update");
             }
+
+            Component.All.OfType<UI.Graphic>().Where(g => g.gameObject.activeInHierarchy).ToList().ForEach(g => g.Rebuild());
         }
     }
 
     public class MaterialPropertyBlock
     {
-        internal Dictionary<string, Color> Colors = new Dictionary<string, Color>();
+        internal Dictionary<string, Color> Colors = new();
 
         public void SetColor(string name, Color value) => Colors[name] = value;
 
@@ -218,7 +226,7 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        private Dictionary<string, Color> _colors = new Dictionary<string, Color>();
+        private Dictionary<string, Color> _colors = new();
 
         public Sprite sprite;
 
@@ -230,19 +238,19 @@ namespace UnityEngine
 
         public bool flipY;
 
-        public void GetPropertyBlock(MaterialPropertyBlock properties) => properties.Colors = new Dictionary<string, Color>(_colors);
+        public void GetPropertyBlock(MaterialPropertyBlock properties) => properties.Colors = new(_colors);
 
-        public void SetPropertyBlock(MaterialPropertyBlock properties) => _colors = new Dictionary<string, Color>(properties.Colors);
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => _colors = new(properties.Colors);
     }
 
     public class CanvasRenderer : Component
     {
         public bool cullTransparentMesh;
 
-        public List<UIVertex> vertices { get; } = new List<UIVertex>();
+        public List<UIVertex> vertices { get; } = new();
 
-        public Material material { get; internal set; }
+        public Material material;
 
-        public Texture texture { get; internal set; }
+        public Texture texture;
     }
 }

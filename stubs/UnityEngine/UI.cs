@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI: graphics, their mesh modifiers and the rebuild that hands their mesh to a CanvasRenderer.
+// Stand-in for Unity's UI: graphics and their mesh rebuild.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -28,7 +28,7 @@ namespace UnityEngine.UI
 
     public class VertexHelper
     {
-        private readonly List<UIVertex> _stream = new List<UIVertex>();
+        private readonly List<UIVertex> _stream = new();
 
         public void GetUIVertexStream(List<UIVertex> stream)
         {
@@ -81,11 +81,7 @@ namespace UnityEngine.UI
             _isDirty = false;
             var vertexHelper = new VertexHelper();
             OnPopulateMesh(vertexHelper);
-            foreach (var modifier in gameObject.Components.OfType<IMeshModifier>().ToList())
-            {
-                modifier.ModifyMesh(vertexHelper);
-            }
-
+            gameObject.Components.OfType<IMeshModifier>().ToList().ForEach(m => m.ModifyMesh(vertexHelper));
             var canvasRenderer = GetComponent<CanvasRenderer>();
             vertexHelper.GetUIVertexStream(canvasRenderer.vertices);
             canvasRenderer.material = material;
