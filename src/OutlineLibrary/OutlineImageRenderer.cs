@@ -19,6 +19,7 @@ namespace OutlineLibrary
         
         protected override void OnPopulateMesh(VertexHelper toFill)
         {
+            toFill.Clear();
             if (_vertices == null)
             {
                 return;

@@ -30,6 +30,8 @@ namespace UnityEngine.UI
     {
         private readonly List<UIVertex> _stream = new();
 
+        public void Clear() => _stream.Clear();
+
         public void GetUIVertexStream(List<UIVertex> stream)
         {
             stream.Clear();
@@ -41,6 +43,8 @@ namespace UnityEngine.UI
 
     public class Graphic : UIBehaviour
     {
+        private static readonly VertexHelper _vertexHelper = new();
+
         private Color _color = new Color(1, 1, 1, 1);
 
         private bool _isDirty;
@@ -67,6 +71,7 @@ namespace UnityEngine.UI
 
         protected virtual void OnPopulateMesh(VertexHelper toFill)
         {
+            toFill.Clear();
             var corners = new[] { Vector3.zero, new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(1, 0, 0) };
             toFill.AddUIVertexTriangleStream(new[] { 0, 1, 2, 2, 3, 0 }.Select(i => new UIVertex { position = corners[i], color = color }).ToList());
         }
@@ -79,11 +84,10 @@ namespace UnityEngine.UI
             }
 
             _isDirty = false;
-            var vertexHelper = new VertexHelper();
-            OnPopulateMesh(vertexHelper);
-            gameObject.Components.OfType<IMeshModifier>().ToList().ForEach(m => m.ModifyMesh(vertexHelper));
+            OnPopulateMesh(_vertexHelper);
+            gameObject.Components.OfType<IMeshModifier>().ToList().ForEach(m => m.ModifyMesh(_vertexHelper));
             var canvasRenderer = GetComponent<CanvasRenderer>();
-            vertexHelper.GetUIVertexStream(canvasRenderer.vertices);
+            _vertexHelper.GetUIVertexStream(canvasRenderer.vertices);
             canvasRenderer.material = material;
             canvasRenderer.texture = mainTexture;
         }
