@@ -85,7 +85,7 @@ namespace OutlineLibrary
             var outlineRenderer = outlineObject.AddComponent<OutlineImageRenderer>();
             outlineRenderer.TargetImage = MaskableGraphic;
             outlineRenderer.TargetMaterial = Material;
-            outlineObject.gameObject.SetActive(_isEnabled);
+            outlineObject.SetActive(_isEnabled);
 
             return outlineRenderer;
         }
