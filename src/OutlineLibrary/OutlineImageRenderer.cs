@@ -25,12 +25,11 @@ namespace OutlineLibrary
                 return;
             }
             
-            var color32 = color;
             var tempVertices = new List<UIVertex>();
             for (var i = 0; i < _vertices.Count; i++)
             {
                 var vertex = _vertices[i];
-                vertex.color = color32;
+                vertex.color = color;
                 tempVertices.Add(vertex);
             }
             toFill.AddUIVertexTriangleStream(tempVertices);
